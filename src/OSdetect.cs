@@ -332,7 +332,7 @@ namespace UC100plugininstaller
 
                 foreach (string zt1 in files)
                 {
-                    if (zt1 == mach3path + "\\" + csakfile)
+                    if (zt1 == Path.Combine(mach3path, csakfile))
                     {
                         return (true);
                     }
@@ -357,7 +357,7 @@ namespace UC100plugininstaller
 
                 foreach (string zt1 in files)
                 {
-                    if (zt1 == mach4path + "\\" + csakfile)
+                    if (zt1 == Path.Combine(mach4path, csakfile))
                     {
                         return (true);
                     }

@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using UC100plugininstaller;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace UC100plugininstaller.Tests
+{
+    public class Form1Tests : IDisposable
+    {
+        // no plugin name in it: deleteoldplugins matches the whole path
+        private static readonly string testdir = Path.Combine(Path.GetTempPath(), "installer-tests");
+        private Form1 form;
+
+        public Form1Tests()
+        {
+            if (Directory.Exists(testdir))
+            {
+                Directory.Delete(testdir, true);
+            }
+
+            Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\MACH3", false);
+        }
+
+        public void Dispose()
+        {
+            if (form != null)
+            {
+                form.Dispose();
+            }
+
+            Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\MACH3", false);
+        }
+
+        private static string makehost(string name, string exe)
+        {
+            string dir = Path.Combine(testdir, name);
+            Directory.CreateDirectory(Path.Combine(dir, "Plugins"));
+            File.WriteAllText(Path.Combine(dir, exe), "host stand-in");
+            return dir;
+        }
+
+        private static void setmach3path(string dir)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\MACH3\\EXE"))
+            {
+                key.SetValue("Path", dir);
+            }
+        }
+
+        private void start()
+        {
+            form = new Form1();
+            form.Show();
+        }
+
+        private T control<T>(string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        private string[] lines()
+        {
+            return control<ListBox>("listBox1").Items.Cast<object>().Select(x => x.ToString()).ToArray();
+        }
+
+        private string[] steps()
+        {
+            return lines().SkipWhile(x => x != "---").Skip(1).ToArray();
+        }
+
+        [Fact]
+        public void Start_lists_the_system_and_the_numbered_steps()
+        {
+            start();
+
+            string[] list = lines();
+            Assert.Equal("Operating system detected:", list[0]);
+            Assert.Matches("-(32|64)bit$", list[1]);
+            Assert.Contains("Steps of installation:", list);
+            string[] numbered = steps();
+            Assert.NotEmpty(numbered);
+            for (int i = 0; i < numbered.Length; i++)
+            {
+                Assert.StartsWith((i + 1) + ".) ", numbered[i]);
+            }
+        }
+
+        [Fact]
+        public void Mach3_is_found_from_the_registry_and_listed_when_not()
+        {
+            setmach3path(makehost("Mach3", "Mach3.exe"));
+            start();
+            Assert.DoesNotContain(steps(), x => x.EndsWith("Mach3 software"));
+            Assert.Equal(Path.Combine(testdir, "Mach3"), form.mach3hely);
+
+            Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\MACH3", false);
+            control<CheckBox>("checkBoxAXBB").Checked = true;
+            Assert.Contains(steps(), x => x.EndsWith("Mach3 software"));
+        }
+
+        [Fact]
+        public void Choice_of_target_and_devices_rebuilds_the_steps()
+        {
+            setmach3path(makehost("Mach3", "Mach3.exe"));
+            start();
+            control<CheckBox>("checkBoxUC300").Checked = true;
+            control<CheckBox>("checkBoxUC400ETH").Checked = true;
+            Assert.Equal(new[] { "1.) UCX00 USB drivers", "2.) UC300 plugin", "3.) UC400ETH plugin" }, steps());
+
+            // as the browse dialog leaves them
+            form.Mach4browsed = true;
+            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
+            control<RadioButton>("radioButtonMach4").Checked = true;
+
+            Assert.False(form.IsMach3);
+            Assert.Equal(Path.Combine(testdir, "Mach4"), form.mach3hely);
+            Assert.False(control<CheckBox>("checkBoxUC300").Checked);
+            Assert.False(control<CheckBox>("checkBoxUC300").Enabled);
+            Assert.False(control<CheckBox>("checkBoxUCR200").Enabled);
+            Assert.False(control<CheckBox>("checkBoxUCR201").Enabled);
+            Assert.Equal(new[] { "1.) VC++ redistributable 2010 x86 and x64 packages", "2.) UC400ETH plugin" }, steps());
+
+            control<CheckBox>("checkBoxUC100").Checked = true;
+            Assert.Equal(new[] { "1.) VC++ redistributable 2010 x86 and x64 packages", "2.) UCX00 USB drivers", "3.) UC100 plugin", "4.) UC400ETH plugin" }, steps());
+        }
+
+        [Fact]
+        public void Mach4_is_found_on_a_drive()
+        {
+            string drive = Environment.GetLogicalDrives()[0];
+            string hobby = drive + "Mach4Hobby";
+            bool made = !Directory.Exists(hobby);
+            Directory.CreateDirectory(hobby);
+            string exe = Path.Combine(hobby, "Mach4GUI.exe");
+            bool madeexe = !File.Exists(exe);
+
+            try
+            {
+                if (madeexe)
+                {
+                    File.WriteAllText(exe, "host stand-in");
+                }
+
+                start();
+                control<RadioButton>("radioButtonMach4").Checked = true;
+
+                Assert.Equal(hobby, form.mach3hely);
+                Assert.False(form.Mach4browsed);
+                Assert.DoesNotContain(steps(), x => x.EndsWith("Mach3 software"));
+            }
+            finally
+            {
+                if (madeexe)
+                {
+                    File.Delete(exe);
+                }
+
+                if (made)
+                {
+                    Directory.Delete(hobby);
+                }
+            }
+        }
+    }
+}
