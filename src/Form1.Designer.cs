@@ -149,6 +149,7 @@ namespace UC100plugininstaller
             this.buttonInstall.TabIndex = 9;
             this.buttonInstall.Text = "Install";
             this.buttonInstall.UseVisualStyleBackColor = true;
+            this.buttonInstall.Click += new System.EventHandler(this.buttonInstall_Click);
             // 
             // listBox1
             // 

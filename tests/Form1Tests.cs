@@ -24,6 +24,7 @@ namespace UC100plugininstaller.Tests
             }
 
             Registry.LocalMachine.DeleteSubKeyTree("SOFTWARE\\MACH3", false);
+            File.Delete(Path.Combine(Application.StartupPath, "installers.log"));
         }
 
         public void Dispose()
@@ -66,6 +67,17 @@ namespace UC100plugininstaller.Tests
         private string[] lines()
         {
             return control<ListBox>("listBox1").Items.Cast<object>().Select(x => x.ToString()).ToArray();
+        }
+
+        private static string installerslog()
+        {
+            string log = Path.Combine(Application.StartupPath, "installers.log");
+            return File.Exists(log) ? File.ReadAllText(log) : "";
+        }
+
+        private static string[] filesin(string dir)
+        {
+            return Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal).ToArray();
         }
 
         private string[] steps()
@@ -165,6 +177,49 @@ namespace UC100plugininstaller.Tests
                     Directory.Delete(hobby);
                 }
             }
+        }
+
+        [Fact]
+        public void Mach3_install_replaces_the_plugins_and_runs_the_USB_installers()
+        {
+            string mach3 = makehost("Mach3", "Mach3.exe");
+            string plugins = Path.Combine(mach3, "Plugins");
+            File.WriteAllText(Path.Combine(plugins, "UC100_1_0.dll"), "old plugin");
+            setmach3path(mach3);
+            start();
+            control<CheckBox>("checkBoxUC100").Checked = true;
+            control<CheckBox>("checkBoxUC400ETH").Checked = true;
+            control<CheckBox>("checkBoxUCR201").Checked = true;
+            control<Button>("buttonInstall").PerformClick();
+
+            Assert.Equal(new[] { "UC100.dll", "UC400ETH.dll", "UCR201.dll" }, filesin(plugins));
+            Assert.Equal(File.ReadAllText(Path.Combine(Application.StartupPath, "Contents", "UC100.dll")), File.ReadAllText(Path.Combine(plugins, "UC100.dll")));
+            Assert.Equal(new[] { "UCxxx_utility.exe", "ftd2xx.dll" }, filesin(Path.Combine(plugins, "ValbeFen_Util")));
+            Assert.Matches("USB_installer/x(86|64)/DPInst.exe /LM\nUSB_installer_UCR201/x(86|64)/DPInst.exe /LM\n$", installerslog());
+            Assert.Contains("No internet connection found!", lines());
+        }
+
+        [Fact]
+        public void Mach4_install_copies_the_plugin_files_and_runs_the_VC2010_installers()
+        {
+            start();
+            form.Mach4browsed = true;
+            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
+            control<RadioButton>("radioButtonMach4").Checked = true;
+            control<CheckBox>("checkBoxAXBB").Checked = true;
+            control<Button>("buttonInstall").PerformClick();
+
+            Assert.Equal(new[] { "AXBB.m4pw", "AXBB.sig" }, filesin(Path.Combine(form.mach3hely, "Plugins")));
+            Assert.Equal("Contents/vcredist2010_x86.exe /passive\nContents/vcredist2010_x64.exe /passive\n", installerslog());
+        }
+
+        [Fact]
+        public void Mach3_not_found_runs_the_Mach3_installer()
+        {
+            start();
+            control<Button>("buttonInstall").PerformClick();
+
+            Assert.Matches("Contents/Mach3Version3.043.066.exe \n$", installerslog());
         }
     }
 }
