@@ -1,4 +1,7 @@
 using System;
+using System.Diagnostics;
+using System.Net.Sockets;
+using System.Threading;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -78,6 +81,35 @@ namespace UC100plugininstaller.Tests
         private static string[] filesin(string dir)
         {
             return Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal).ToArray();
+        }
+
+        // stubs/plugin-downloads.sh, up until Kill
+        private static Process startdownloadserver()
+        {
+            Process server = Process.Start(new ProcessStartInfo("bash", Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../stubs/plugin-downloads.sh"))) { UseShellExecute = false });
+
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", 80))
+                    {
+                        return server;
+                    }
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+
+            server.Kill();
+            throw new Exception("The plugin download server did not start.");
+        }
+
+        private static string served(string name)
+        {
+            return File.ReadAllText(Path.Combine(Application.StartupPath, "../../../../stubs/plugin-downloads/download", name));
         }
 
         private string[] steps()
@@ -220,6 +252,54 @@ namespace UC100plugininstaller.Tests
             control<Button>("buttonInstall").PerformClick();
 
             Assert.Matches("Contents/Mach3Version3.043.066.exe \n$", installerslog());
+        }
+
+        [Fact]
+        public void Mach3_install_takes_the_newest_plugin_from_the_download_server()
+        {
+            string mach3 = makehost("Mach3", "Mach3.exe");
+            setmach3path(mach3);
+            start();
+            control<CheckBox>("checkBoxUC100").Checked = true;
+            Process server = startdownloadserver();
+
+            try
+            {
+                control<Button>("buttonInstall").PerformClick();
+            }
+            finally
+            {
+                server.Kill();
+            }
+
+            Assert.Equal(new[] { "UC100_2_1.dll" }, filesin(Path.Combine(mach3, "Plugins")));
+            Assert.Equal(served("UC100_2_1.m3p"), File.ReadAllText(Path.Combine(mach3, "Plugins", "UC100_2_1.dll")));
+            Assert.Contains("Downloading new plugin from internet...", lines());
+        }
+
+        [Fact]
+        public void Mach4_install_takes_the_newest_plugin_files_from_the_download_server()
+        {
+            start();
+            form.Mach4browsed = true;
+            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
+            control<RadioButton>("radioButtonMach4").Checked = true;
+            control<CheckBox>("checkBoxUC400ETH").Checked = true;
+            Process server = startdownloadserver();
+
+            try
+            {
+                control<Button>("buttonInstall").PerformClick();
+            }
+            finally
+            {
+                server.Kill();
+            }
+
+            string plugins = Path.Combine(form.mach3hely, "Plugins");
+            Assert.Equal(new[] { "UC400ETH.m4pw", "UC400ETH.sig" }, filesin(plugins));
+            Assert.Equal(served("UC400ETH.sig"), File.ReadAllText(Path.Combine(plugins, "UC400ETH.sig")));
+            Assert.Equal(served("UC400ETH.m4pw"), File.ReadAllText(Path.Combine(plugins, "UC400ETH.m4pw")));
         }
     }
 }
