@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using UC100plugininstaller;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +16,7 @@ namespace UC100plugininstaller.Tests
     {
         // no plugin name in it: deleteoldplugins matches the whole path
         private static readonly string testdir = Path.Combine(Path.GetTempPath(), "installer-tests");
+        private static readonly string stubs = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../stubs"));
         private Form1 form;
 
         public Form1Tests()
@@ -83,33 +83,37 @@ namespace UC100plugininstaller.Tests
             return Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(x => x, StringComparer.Ordinal).ToArray();
         }
 
-        // stubs/plugin-downloads.sh, up until Kill
-        private static Process startdownloadserver()
+        // presses Install with stubs/plugin-downloads.sh up, and stops it after
+        private void installwithdownloadserver()
         {
-            Process server = Process.Start(new ProcessStartInfo("bash", Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../stubs/plugin-downloads.sh"))) { UseShellExecute = false });
+            Process server = Process.Start(new ProcessStartInfo("bash", Path.Combine(stubs, "plugin-downloads.sh")) { UseShellExecute = false });
 
-            for (int i = 0; i < 100; i++)
+            try
             {
-                try
+                for (int i = 0; i < 100; i++)
                 {
-                    using (new TcpClient("127.0.0.1", 80))
+                    try
                     {
-                        return server;
+                        new TcpClient("127.0.0.1", 80).Close();
+                        break;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(100);
                     }
                 }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
 
-            server.Kill();
-            throw new Exception("The plugin download server did not start.");
+                control<Button>("buttonInstall").PerformClick();
+            }
+            finally
+            {
+                server.Kill();
+            }
         }
 
         private static string served(string name)
         {
-            return File.ReadAllText(Path.Combine(Application.StartupPath, "../../../../stubs/plugin-downloads/download", name));
+            return File.ReadAllText(Path.Combine(stubs, "plugin-downloads", "download", name));
         }
 
         private string[] steps()
@@ -261,16 +265,7 @@ namespace UC100plugininstaller.Tests
             setmach3path(mach3);
             start();
             control<CheckBox>("checkBoxUC100").Checked = true;
-            Process server = startdownloadserver();
-
-            try
-            {
-                control<Button>("buttonInstall").PerformClick();
-            }
-            finally
-            {
-                server.Kill();
-            }
+            installwithdownloadserver();
 
             Assert.Equal(new[] { "UC100_2_1.dll" }, filesin(Path.Combine(mach3, "Plugins")));
             Assert.Equal(served("UC100_2_1.m3p"), File.ReadAllText(Path.Combine(mach3, "Plugins", "UC100_2_1.dll")));
@@ -285,16 +280,7 @@ namespace UC100plugininstaller.Tests
             form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
             control<RadioButton>("radioButtonMach4").Checked = true;
             control<CheckBox>("checkBoxUC400ETH").Checked = true;
-            Process server = startdownloadserver();
-
-            try
-            {
-                control<Button>("buttonInstall").PerformClick();
-            }
-            finally
-            {
-                server.Kill();
-            }
+            installwithdownloadserver();
 
             string plugins = Path.Combine(form.mach3hely, "Plugins");
             Assert.Equal(new[] { "UC400ETH.m4pw", "UC400ETH.sig" }, filesin(plugins));
