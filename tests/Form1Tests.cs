@@ -62,6 +62,16 @@ namespace UC100plugininstaller.Tests
             form.Show();
         }
 
+        // in Mach4, with the fields as the browse dialog leaves them; gives its Plugins folder
+        private string startinmach4()
+        {
+            start();
+            form.Mach4browsed = true;
+            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
+            control<RadioButton>("radioButtonMach4").Checked = true;
+            return Path.Combine(form.mach3hely, "Plugins");
+        }
+
         private T control<T>(string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
@@ -238,14 +248,11 @@ namespace UC100plugininstaller.Tests
         [Fact]
         public void Mach4_install_copies_the_plugin_files_and_runs_the_VC2010_installers()
         {
-            start();
-            form.Mach4browsed = true;
-            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
-            control<RadioButton>("radioButtonMach4").Checked = true;
+            string plugins = startinmach4();
             control<CheckBox>("checkBoxAXBB").Checked = true;
             control<Button>("buttonInstall").PerformClick();
 
-            Assert.Equal(new[] { "AXBB.m4pw", "AXBB.sig" }, filesin(Path.Combine(form.mach3hely, "Plugins")));
+            Assert.Equal(new[] { "AXBB.m4pw", "AXBB.sig" }, filesin(plugins));
             Assert.Equal("Contents/vcredist2010_x86.exe /passive\nContents/vcredist2010_x64.exe /passive\n", installerslog());
         }
 
@@ -275,14 +282,10 @@ namespace UC100plugininstaller.Tests
         [Fact]
         public void Mach4_install_takes_the_newest_plugin_files_from_the_download_server()
         {
-            start();
-            form.Mach4browsed = true;
-            form.mach3hely = makehost("Mach4", "Mach4GUI.exe");
-            control<RadioButton>("radioButtonMach4").Checked = true;
+            string plugins = startinmach4();
             control<CheckBox>("checkBoxUC400ETH").Checked = true;
             installwithdownloadserver();
 
-            string plugins = Path.Combine(form.mach3hely, "Plugins");
             Assert.Equal(new[] { "UC400ETH.m4pw", "UC400ETH.sig" }, filesin(plugins));
             Assert.Equal(served("UC400ETH.sig"), File.ReadAllText(Path.Combine(plugins, "UC400ETH.sig")));
             Assert.Equal(served("UC400ETH.m4pw"), File.ReadAllText(Path.Combine(plugins, "UC400ETH.m4pw")));
