@@ -439,6 +439,7 @@ namespace UC100plugininstaller
                     process.WaitForExit();
 
                     ret = process.ExitCode;
+                    process.Dispose();
 
                     if (ret > 1)
                     {
@@ -507,6 +508,7 @@ namespace UC100plugininstaller
                     process.WaitForExit();
 
                     ret = process.ExitCode;
+                    process.Dispose();
 
                     if (ret > 1)
                     {
@@ -548,6 +550,7 @@ namespace UC100plugininstaller
                     downloadcopy.Start();
 
                     downloadcopy.WaitForExit();
+                    downloadcopy.Dispose();
                 }
                 else //MACH4
                 {
@@ -561,6 +564,7 @@ namespace UC100plugininstaller
                     downloadcopy.Start();
 
                     downloadcopy.WaitForExit();
+                    downloadcopy.Dispose();
 
 
                     downloadcopy = new Process();
@@ -573,6 +577,7 @@ namespace UC100plugininstaller
                     downloadcopy.Start();
 
                     downloadcopy.WaitForExit();
+                    downloadcopy.Dispose();
                 }
             }
             catch
@@ -594,6 +599,7 @@ namespace UC100plugininstaller
                 downloadcopy.Start();
 
                 downloadcopy.WaitForExit();
+                downloadcopy.Dispose();
 
             }
             catch
@@ -944,7 +950,7 @@ namespace UC100plugininstaller
             {
                 WebClient myWebClient = new System.Net.WebClient();
                 myWebClient.Proxy = null;
-                myWebClient.DownloadFile("http://www.plugin-downloads.example/download/version.txt", hol);
+                myWebClient.DownloadFile("https://www.plugin-downloads.example/download/version.txt", hol);
             }
             catch (Exception ex)
             {
@@ -983,7 +989,7 @@ namespace UC100plugininstaller
 
                 if (mainform.IsMach3 == true)
                 {
-                    myWebClient.DownloadFile("http://www.plugin-downloads.example/download/" + sb.ToString(), Application.StartupPath + "\\temporary\\" + sb.ToString());
+                    myWebClient.DownloadFile("https://www.plugin-downloads.example/download/" + sb.ToString(), Application.StartupPath + "\\temporary\\" + sb.ToString());
                 }
                 else //Mach4
                 {
@@ -991,26 +997,26 @@ namespace UC100plugininstaller
 
                     if (sb.ToString().Contains("UC100") == true)
                     {
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC100.sig", Application.StartupPath + "\\temporary\\UC100.sig");
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC100.m4pw", Application.StartupPath + "\\temporary\\UC100.m4pw");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC100.sig", Application.StartupPath + "\\temporary\\UC100.sig");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC100.m4pw", Application.StartupPath + "\\temporary\\UC100.m4pw");
                     }
 
                     if (sb.ToString().Contains("UC400ETH") == true)
                     {
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC400ETH.sig", Application.StartupPath + "\\temporary\\UC400ETH.sig");
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC400ETH.m4pw", Application.StartupPath + "\\temporary\\UC400ETH.m4pw");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC400ETH.sig", Application.StartupPath + "\\temporary\\UC400ETH.sig");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC400ETH.m4pw", Application.StartupPath + "\\temporary\\UC400ETH.m4pw");
                     }
 
                     if (sb.ToString().Contains("UC300ETH") == true)
                     {
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC300ETH.sig", Application.StartupPath + "\\temporary\\UC300ETH.sig");
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/UC300ETH.m4pw", Application.StartupPath + "\\temporary\\UC300ETH.m4pw");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC300ETH.sig", Application.StartupPath + "\\temporary\\UC300ETH.sig");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/UC300ETH.m4pw", Application.StartupPath + "\\temporary\\UC300ETH.m4pw");
                     }
 
                     if (sb.ToString().Contains("AXBB") == true)
                     {
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/AXBB.sig", Application.StartupPath + "\\temporary\\AXBB.sig");
-                        myWebClient.DownloadFile("http://www.plugin-downloads.example/download/AXBB.m4pw", Application.StartupPath + "\\temporary\\AXBB.m4pw");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/AXBB.sig", Application.StartupPath + "\\temporary\\AXBB.sig");
+                        myWebClient.DownloadFile("https://www.plugin-downloads.example/download/AXBB.m4pw", Application.StartupPath + "\\temporary\\AXBB.m4pw");
                     }                    
                 }
             }

@@ -104,7 +104,7 @@ namespace UC100plugininstaller.Tests
                 {
                     try
                     {
-                        new TcpClient("127.0.0.1", 80).Close();
+                        new TcpClient("127.0.0.1", 443).Close();
                         break;
                     }
                     catch (SocketException)
