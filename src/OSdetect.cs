@@ -628,7 +628,7 @@ namespace UC100plugininstaller
             string[] files = Directory.GetFiles(mainform.mach3hely + "\\Plugins");
             foreach (string filename in files)
             {
-                if (filename.Contains(keres) == true)
+                if (Path.GetFileName(filename).Contains(keres) == true)
                 {
                     csinalt = true;
 

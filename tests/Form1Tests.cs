@@ -14,7 +14,6 @@ namespace UC100plugininstaller.Tests
 {
     public class Form1Tests : IDisposable
     {
-        // no plugin name in it: deleteoldplugins matches the whole path
         private static readonly string testdir = Path.Combine(Path.GetTempPath(), "installer-tests");
         private static readonly string stubs = Path.GetFullPath(Path.Combine(Application.StartupPath, "../../../../stubs"));
         private Form1 form;
@@ -228,9 +227,11 @@ namespace UC100plugininstaller.Tests
         [Fact]
         public void Mach3_install_replaces_the_plugins_and_runs_the_USB_installers()
         {
-            string mach3 = makehost("Mach3", "Mach3.exe");
+            // a plugin name in the folder's path leaves the other plugins be
+            string mach3 = makehost("UC100 Mach3", "Mach3.exe");
             string plugins = Path.Combine(mach3, "Plugins");
             File.WriteAllText(Path.Combine(plugins, "UC100_1_0.dll"), "old plugin");
+            File.WriteAllText(Path.Combine(plugins, "Other.dll"), "another maker's plugin");
             setmach3path(mach3);
             start();
             control<CheckBox>("checkBoxUC100").Checked = true;
@@ -238,7 +239,7 @@ namespace UC100plugininstaller.Tests
             control<CheckBox>("checkBoxUCR201").Checked = true;
             control<Button>("buttonInstall").PerformClick();
 
-            Assert.Equal(new[] { "UC100.dll", "UC400ETH.dll", "UCR201.dll" }, filesin(plugins));
+            Assert.Equal(new[] { "Other.dll", "UC100.dll", "UC400ETH.dll", "UCR201.dll" }, filesin(plugins));
             Assert.Equal(File.ReadAllText(Path.Combine(Application.StartupPath, "Contents", "UC100.dll")), File.ReadAllText(Path.Combine(plugins, "UC100.dll")));
             Assert.Equal(new[] { "UCxxx_utility.exe", "ftd2xx.dll" }, filesin(Path.Combine(plugins, "ValbeFen_Util")));
             Assert.Matches("USB_installer/x(86|64)/DPInst.exe /LM\nUSB_installer_UCR201/x(86|64)/DPInst.exe /LM\n$", installerslog());
