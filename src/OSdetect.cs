@@ -227,7 +227,7 @@ namespace UC100plugininstaller
 
 
             //Find mach3 files
-            bool fel = false;
+            bool mach3found = false;
 
             if (mainform.IsMach3 == true)
             {
@@ -236,15 +236,15 @@ namespace UC100plugininstaller
                 myinstalls[1].setifhavetoinstall(true);
 
                 if ("!" != mainform.mach3hely)
-                    fel = findmach3exe(mainform.mach3hely);
+                    mach3found = findmach3exe(mainform.mach3hely);
 
-                if (fel == false)
+                if (mach3found == false)
                 {
                     mainform.mach3hely = "C:\\Mach3";
-                    fel = findmach3exe(mainform.mach3hely);
+                    mach3found = findmach3exe(mainform.mach3hely);
                 }
 
-                if (fel == true)
+                if (mach3found == true)
                 {
                     myinstalls[1].setifhavetoinstall(false);
                 }
@@ -255,26 +255,26 @@ namespace UC100plugininstaller
                 {
                     string[] drivesvec = System.Environment.GetLogicalDrives();
 
-                    bool fran = false;
+                    bool mach4found = false;
                     for (int i = 0; i < drivesvec.Length; i++)
                     {
                         try
                         {
-                            fran = findmach4exe(drivesvec[i] + "Mach4Hobby");
+                            mach4found = findmach4exe(drivesvec[i] + "Mach4Hobby");
 
                         }
                         catch (Exception e)
                         {
                         }
 
-                        if (fran == true)
+                        if (mach4found == true)
                         {
                             mainform.mach3hely = drivesvec[i] + "Mach4Hobby";
                             break;
                         }
                     }
 
-                    if (fran == false)
+                    if (mach4found == false)
                     {
                         MessageBox.Show(mainform, "Mach4 could not be located on any hard drives." + Environment.NewLine + "Please browse the Mach4GUI.exe manually.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
@@ -330,9 +330,9 @@ namespace UC100plugininstaller
 
                 string[] files = Directory.GetFiles(mach3path);
 
-                foreach (string zt1 in files)
+                foreach (string file in files)
                 {
-                    if (zt1 == Path.Combine(mach3path, csakfile))
+                    if (file == Path.Combine(mach3path, csakfile))
                     {
                         return (true);
                     }
@@ -355,9 +355,9 @@ namespace UC100plugininstaller
 
                 string[] files = Directory.GetFiles(mach4path);
 
-                foreach (string zt1 in files)
+                foreach (string file in files)
                 {
-                    if (zt1 == Path.Combine(mach4path, csakfile))
+                    if (file == Path.Combine(mach4path, csakfile))
                     {
                         return (true);
                     }
