@@ -672,16 +672,15 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
                 if (mainform.IsMach3 == true)
                 {
-                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                     lb.Items.Add("Copying downloaded UC100 plugin: " + fileneve);
                 }
                 else
@@ -706,14 +705,13 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
-                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                 lb.Items.Add("Copying downloaded UC300 plugin: " + fileneve);
             }
         }
@@ -727,14 +725,13 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
-                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                 lb.Items.Add("Copying downloaded UCR200 plugin: " + fileneve);
             }
         }
@@ -748,14 +745,13 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
-                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                 lb.Items.Add("Copying downloaded UCR201 plugin: " + fileneve);
             }
         }
@@ -782,16 +778,15 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
                 if (mainform.IsMach3 == true)
                 {
-                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                     lb.Items.Add("Copying downloaded UC400ETH plugin: " + fileneve);
                 }
                 else
@@ -829,16 +824,15 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
                 if (mainform.IsMach3 == true)
                 {
-                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                     lb.Items.Add("Copying downloaded UC300ETH plugin: " + fileneve);
                 }
                 else
@@ -876,16 +870,15 @@ namespace UC100plugininstaller
             }
             else //internet plugin copy - .m3p to dll!
             {
-                string lchg = fileneve;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(lchg);
+                sb.Append(fileneve);
                 sb.Replace(".", "_");
                 sb.Replace("_m3p", ".dll");
-                lchg = sb.ToString();
+                string dllname = sb.ToString();
 
                 if (mainform.IsMach3 == true)
                 {
-                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + lchg);
+                    File.Copy(Application.StartupPath + "\\temporary\\" + fileneve, mainform.mach3hely + "\\Plugins\\" + dllname);
                     lb.Items.Add("Copying downloaded AXBB plugin: " + fileneve);
                 }
                 else
