@@ -540,44 +540,44 @@ namespace UC100plugininstaller
             {
                 if (mainform.IsMach3 == true)
                 {
-                    Process downloadcopy = new Process();       // create process (i.e., any process)
+                    Process installer = new Process();       // create process (i.e., any process)
 
                     lb.Items.Add("Installing VC++ 2008 runtime libraries for Windows XP and NT users.");
                     lb.Items.Add("This may take a few minutes, please wait.");
 
-                    downloadcopy.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2008_x86.exe";  //set program filepath
-                    downloadcopy.StartInfo.Arguments = "/q";
-                    downloadcopy.Start();
+                    installer.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2008_x86.exe";  //set program filepath
+                    installer.StartInfo.Arguments = "/q";
+                    installer.Start();
 
-                    downloadcopy.WaitForExit();
-                    downloadcopy.Dispose();
+                    installer.WaitForExit();
+                    installer.Dispose();
                 }
                 else //MACH4
                 {
-                    Process downloadcopy = new Process();       // create process (i.e., any process)
+                    Process installer = new Process();       // create process (i.e., any process)
 
                     lb.Items.Add("Installing VC++ 2010 x86 runtime libraries.");
                     lb.Items.Add("This may take a few minutes, please wait.");
 
-                    downloadcopy.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2010_x86.exe";  //set program filepath
-                    downloadcopy.StartInfo.Arguments = "/passive";
-                    downloadcopy.Start();
+                    installer.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2010_x86.exe";  //set program filepath
+                    installer.StartInfo.Arguments = "/passive";
+                    installer.Start();
 
-                    downloadcopy.WaitForExit();
-                    downloadcopy.Dispose();
+                    installer.WaitForExit();
+                    installer.Dispose();
 
 
-                    downloadcopy = new Process();
+                    installer = new Process();
 
                     lb.Items.Add("Installing VC++ 2010 x64 runtime libraries.");
                     lb.Items.Add("This may take a few minutes, please wait.");
                     
-                    downloadcopy.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2010_x64.exe";  //set program filepath
-                    downloadcopy.StartInfo.Arguments = "/passive";
-                    downloadcopy.Start();
+                    installer.StartInfo.FileName = Application.StartupPath + "\\Contents\\vcredist2010_x64.exe";  //set program filepath
+                    installer.StartInfo.Arguments = "/passive";
+                    installer.Start();
 
-                    downloadcopy.WaitForExit();
-                    downloadcopy.Dispose();
+                    installer.WaitForExit();
+                    installer.Dispose();
                 }
             }
             catch
@@ -590,16 +590,16 @@ namespace UC100plugininstaller
         {
             try
             {
-                Process downloadcopy = new Process();       // create process (i.e., any process)
+                Process installer = new Process();       // create process (i.e., any process)
 
                 lb.Items.Add("Installing Mach3 software");
 
-                downloadcopy.StartInfo.FileName = Application.StartupPath + "\\Contents\\Mach3Version3.043.066.exe";  //set program filepath
-                downloadcopy.StartInfo.Arguments = "";
-                downloadcopy.Start();
+                installer.StartInfo.FileName = Application.StartupPath + "\\Contents\\Mach3Version3.043.066.exe";  //set program filepath
+                installer.StartInfo.Arguments = "";
+                installer.Start();
 
-                downloadcopy.WaitForExit();
-                downloadcopy.Dispose();
+                installer.WaitForExit();
+                installer.Dispose();
 
             }
             catch
