@@ -326,13 +326,11 @@ namespace UC100plugininstaller
         {
             try
             {
-                string csakfile = "Mach3.exe";
-
                 string[] files = Directory.GetFiles(mach3path);
 
                 foreach (string file in files)
                 {
-                    if (file == Path.Combine(mach3path, csakfile))
+                    if (file == Path.Combine(mach3path, "Mach3.exe"))
                     {
                         return (true);
                     }
@@ -351,13 +349,11 @@ namespace UC100plugininstaller
         {
             try
             {
-                string csakfile = "Mach4GUI.exe";
-
                 string[] files = Directory.GetFiles(mach4path);
 
                 foreach (string file in files)
                 {
-                    if (file == Path.Combine(mach4path, csakfile))
+                    if (file == Path.Combine(mach4path, "Mach4GUI.exe"))
                     {
                         return (true);
                     }
@@ -623,12 +619,10 @@ namespace UC100plugininstaller
 
             bool csinalt = false;
 
-            string keres = pluginprename;
-
             string[] files = Directory.GetFiles(mainform.mach3hely + "\\Plugins");
             foreach (string filename in files)
             {
-                if (Path.GetFileName(filename).Contains(keres) == true)
+                if (Path.GetFileName(filename).Contains(pluginprename) == true)
                 {
                     csinalt = true;
 
@@ -931,10 +925,10 @@ namespace UC100plugininstaller
                 {
                     File.Delete(hol);
                 }
-                catch (System.IO.IOException legut)
+                catch (System.IO.IOException ex)
                 {
                     lb.Items.Add("No internet connection found!");
-                    return "!" + legut.Message;
+                    return "!" + ex.Message;
                 }
             }
 
